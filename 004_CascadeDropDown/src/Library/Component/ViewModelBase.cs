@@ -11,7 +11,8 @@ namespace CascadeDropDown.Library.Component
     public enum AllowFor
     {
         Get = 2,
-        Set = 4
+        Set = 4,
+        All = Get | Set
     }
     /// <summary>
     /// Holds per-property read and write rules and option lists, keyed by property name. Properties
@@ -91,8 +92,9 @@ namespace CascadeDropDown.Library.Component
 
         /// <summary>
         /// A later rule for the same name and direction replaces the earlier one.
+        /// TProperty names the property's type for the reader; the rule itself does not use it.
         /// </summary>
-        protected void CreateAccessRule(string propertyName, AllowFor allowment, Func<bool> allowMethod)
+        protected void CreateAccessRule<TProperty>(string propertyName, AllowFor allowment, Func<bool> allowMethod)
         {
 
             if ((allowment & AllowFor.Get) > 0)

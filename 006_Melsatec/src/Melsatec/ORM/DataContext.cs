@@ -43,10 +43,10 @@ namespace Melsatec.ORM
             }
         }
 
-        private DbConnection CreateConnection()
+        private DbConnection CreateConnection(string conStr)
         {
             var con = dbProvider.CreateConnection();
-            con.ConnectionString = ConnectionString;            
+            con.ConnectionString = conStr;            
             return con;
         }
 
@@ -74,7 +74,7 @@ namespace Melsatec.ORM
         /// </summary>
         public TE RunCommand<TE>(Func<DbCommand, TE> dbExecute, string conStr)
         {
-            DbConnection con = CreateConnection();                      
+            DbConnection con = CreateConnection(conStr);                      
             DbCommand cm = con.CreateCommand();
 
             try

@@ -110,8 +110,7 @@ namespace WebUI.DataLayer.Library
         }
 
         /// <summary>
-        /// The conStr argument is handed to the context, but the connection it opens is built from
-        /// the context's own ConnectionString.
+        /// Runs the command on the connection string given instead of this service's own.
         /// </summary>
         public TE RunCommand<TE>(Func<DbCommand, TE> dbExecute, string conStr)
         {
