@@ -1,5 +1,7 @@
 using CascadeDropDown.Component;
 using System;
+using System.Collections;
+using System.Web.UI;
 using System.Web.UI.WebControls;
 
 namespace CascadeDropDown.Component
@@ -56,6 +58,24 @@ namespace CascadeDropDown.Component
             return String.IsNullOrEmpty(this.SelectedValue) ? null : this.SelectedValue;
         }
 
+        /// <summary>
+        /// Mono's ListControl throws NullReferenceException when an item's DataValueField value is
+        /// null, as in the "Seçiniz" rows; here the items are bound as .NET binds them, with an
+        /// empty value for null.
+        /// </summary>
+        protected override void PerformDataBinding(IEnumerable dataSource)
+        {
+            if (dataSource == null || String.IsNullOrEmpty(DataValueField))
+            {
+                base.PerformDataBinding(dataSource);
+                return;
+            }
+            if (!AppendDataBoundItems)
+                Items.Clear();
+            foreach (object item in dataSource)
+                Items.Add(new ListItem(DataBinder.GetPropertyValue(item, DataTextField, DataTextFormatString),
+                    DataBinder.GetPropertyValue(item, DataValueField, null)));
+        }
 
         /// <summary>
         /// Explicit implementation so FormatString does not show on the control's public surface.

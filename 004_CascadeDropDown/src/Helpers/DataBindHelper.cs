@@ -121,8 +121,6 @@ namespace CascadeDropDown.Helpers
                         continue;
                     var property = props.Where(pi => pi.Name == myControl.BindColumnName).First();
                     var value = property.GetValue(viewModel, null);
-                    // Unlike Bind, null values are written too, so cleared fields show empty.
-                    myControl.setValue(value);
                     myControl.Visible = viewModel.CanGet(myControl.BindColumnName);
                     // Editable only when the property has a public setter and the write rule
                     // allows it.
@@ -136,6 +134,9 @@ namespace CascadeDropDown.Helpers
                         (control as DropDownList).AutoPostBack= true;
                         (control as DataBoundControl).DataBind();
                     }
+                    // Unlike Bind, null values are written too, so cleared fields show empty. Written
+                    // after the options are bound, so a list's value is chosen among its new items.
+                    myControl.setValue(value);
                 }
                 if (control.Controls.Count > 0)
                     ConfigureView(control, viewModel);
