@@ -53,6 +53,18 @@ namespace Tests
         }
 
         [Fact]
+        public void BindLeavesTheExceptedColumnsAtEveryDepth()
+        {
+            ad.Text = "Veli";
+
+            DataBindHelper.Bind(form, new Person { Ad = "Ali", IlID = 34, KisiID = 3 }, "Ad", "KisiID");
+
+            Assert.Equal("Veli", ad.Text);
+            Assert.Equal("34", il.SelectedValue);
+            Assert.Equal("", kisiID.Value);
+        }
+
+        [Fact]
         public void GetModelConvertsTextAndLeavesEmptyValuesOut()
         {
             il.SelectedValue = "34";

@@ -71,6 +71,14 @@ namespace Tests
         }
 
         [Fact]
+        public void SelectByExampleLeavesAFalseFlagOut()
+        {
+            var found = new DataContext<Flagged.Kisi>().GetByExample(new Flagged.Kisi { KisiID = 3 });
+
+            Assert.Equal("Ali", found.Single().Ad);
+        }
+
+        [Fact]
         public void SelectAllOrdersByTheCheckedColumns()
         {
             var all = service.SelectAll();
@@ -149,6 +157,7 @@ namespace Tests
         public void AssignValueConvertsRoundedValuesToTheGivenType()
         {
             Assert.Equal(2.5m, 2.499f.AssignValue(typeof(decimal)));
+            Assert.Equal(3.14, 3.14159.AssignValue(typeof(double?)));
             Assert.Null(DBNull.Value.AssignValue(typeof(int)));
             Assert.Equal(1.23456, 1.23456.AssignValue(typeof(double), convert: false));
         }
@@ -207,5 +216,18 @@ namespace Tests.Saving
         public string Ad { get; set; }
         public string Soyad { get; set; }
         public string TelNo { get; set; }
+    }
+}
+
+namespace Tests.Flagged
+{
+    /// <summary>
+    /// The Kisi table with a flag it has no column for, so a filter on the flag fails.
+    /// </summary>
+    public class Kisi
+    {
+        public int KisiID { get; set; }
+        public string Ad { get; set; }
+        public bool Engelli { get; set; }
     }
 }

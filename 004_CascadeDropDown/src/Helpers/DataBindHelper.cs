@@ -29,7 +29,7 @@ namespace CascadeDropDown.Helpers
                 if (control is IMyControl)
                 {
                     var myControl = control as IMyControl;
-                    if (String.IsNullOrEmpty(myControl.BindColumnName))
+                    if (String.IsNullOrEmpty(myControl.BindColumnName) || exceptColumns.Contains(myControl.BindColumnName))
                         continue;
                     // First() throws when no public property has the bound name.
                     var property = props.Where(pi => pi.Name == myControl.BindColumnName).First();
@@ -40,7 +40,7 @@ namespace CascadeDropDown.Helpers
                         myControl.ControlEnabled = false;
                 }
                 if (control.Controls.Count > 0)
-                    Bind(control, data, new string[] { });
+                    Bind(control, data, exceptColumns);
             }
         }
 

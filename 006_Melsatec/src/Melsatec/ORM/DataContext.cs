@@ -305,7 +305,7 @@ namespace Melsatec.ORM
                 // Null values and anything whose text is "0" are treated as unset, so an example
                 // cannot match on 0 or false. With no criteria, only the trailing " WHERE " is
                 // left and the query is invalid.
-                if (value != null && value.ToString() != "0")
+                if (value != null && value.ToString() != "0" && !false.Equals(value))
                 {
                     sb.AppendFormat("( {0}=@{0} ) AND ", pInfo.Name);
                     cmd.Parameters.Add(CreateParameter(pInfo.Name, value));

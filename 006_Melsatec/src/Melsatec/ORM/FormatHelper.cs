@@ -23,7 +23,7 @@ namespace Melsatec.Orm
                 // the target type.
                 if (new[] { typeof(double), typeof(float), typeof(decimal) }.Contains(tipim))
                 {
-                    value = Convert.ChangeType((value as IFormattable).ToString("0.00", CultureInfo.CurrentCulture), tip);
+                    value = Convert.ChangeType((value as IFormattable).ToString("0.00", CultureInfo.CurrentCulture), Nullable.GetUnderlyingType(tip) ?? tip);
                 }
                 return value;
             }
