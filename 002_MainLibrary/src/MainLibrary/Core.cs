@@ -29,12 +29,11 @@ namespace MainLibrary
                         // the previous one on dispose.
                         using( new System.ServiceModel.OperationContextScope( proxyCreater.RealObject as System.ServiceModel.IContextChannel ) )
                         {
-                            var result = fnc();
-                            return result;
+                            return fnc();
                         }
 
                     } );
-                };
+                }
             }
 
         }

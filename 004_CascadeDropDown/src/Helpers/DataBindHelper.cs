@@ -50,8 +50,7 @@ namespace CascadeDropDown.Helpers
         public static T GetModel<T>(Control mainControl)
             where T : new()
         {
-            var x = GetModelPriv(mainControl, new T());
-            return x;
+            return GetModelPriv(mainControl, new T());
         }
 
         private static T GetModelPriv<T>(Control mainControl, T model)
