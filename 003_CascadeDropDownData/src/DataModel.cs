@@ -36,7 +36,7 @@ namespace CascadeDropDown.Data
             // province unset.
             return new List<Il>
                     {
-                        new Il(){ Title="Seçiniz", ID=(int?)null },
+                        new Il(){ Title="Seçiniz", ID=null },
                         new Il(){ Title="İstanbul", ID=34 },
                         new Il(){ Title="Bursa", ID=16 },
                     };
@@ -48,7 +48,7 @@ namespace CascadeDropDown.Data
 
             // Districts are filtered by province, so for an unknown province only this placeholder
             // is returned.
-            entity.Add(new Ilce() { Title = "Seçiniz", ID = (int?)null });
+            entity.Add(new Ilce() { Title = "Seçiniz", ID = null });
             entity.Add(new Ilce() { Title = "Gültepe", ID = 1, IlID = 34 });
             entity.Add(new Ilce() { Title = "Nilüfer", ID = 2, IlID = 16 });
 
@@ -61,7 +61,7 @@ namespace CascadeDropDown.Data
         {
             var entity = new List<Semt>();
 
-            entity.Add(new Semt() { Title = "Seçiniz", ID = (int?)null });
+            entity.Add(new Semt() { Title = "Seçiniz", ID = null });
             entity.Add(new Semt() { Title = "Talatpaşa", ID = 1, IlID = 34, IlceID = 1 });
             entity.Add(new Semt() { Title = "Nilüfer'de Bir Semt", ID = 2, IlID = 16, IlceID = 2 });
 
